@@ -1,9 +1,59 @@
 using Newtonsoft.Json;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI.Extensions.CharacterStore;
 
 namespace DailyReward
 {
+    internal enum DailyRewardType
+    {
+        Coin,
+        Souls,
+        Energy,
+        Skin
+    }
+
+    // One day's gift
+    [System.Serializable]
+    internal class DailyRewardAsset
+    {
+        [SerializeField]
+        DailyRewardType type;
+
+        [SerializeField]
+        int amount;
+
+        // The hero of a Skin gift
+        [SerializeField]
+        HeroType hero;
+
+        internal Sprite icon;
+
+        internal CharacterData skinPrize;
+
+        internal DailyRewardType GetDailyRewardType()
+        {
+            return type;
+        }
+
+        internal int GetAmount()
+        {
+            return amount;
+        }
+
+        internal int GetDouble()
+        {
+            return amount * 2;
+        }
+
+        // The gift shows its hero's avatar and unlocks that hero's character
+        internal void SetSkinReward(List<Avatar> avatars)
+        {
+            icon = avatars.Find(a => a.GetCharacterType() == hero).GetSprite();
+            skinPrize = LoadManager.LoadCharacterData(hero);
+        }
+    }
+
     [System.Serializable]
     internal class Avatar
     {
