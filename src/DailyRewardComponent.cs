@@ -238,6 +238,9 @@ namespace DailyReward
             }
             Debug.Log("kiro--DailyRewardComponent--ActivateButton:" + giftId);
             bonusButtonGameObject.SetActive(true);
+            // A claim hid the claim and double buttons, so a new gift shows them again.
+            button.gameObject.SetActive(true);
+            doubleButton.gameObject.SetActive(true);
           
             // Listeners are removed first so that calling this more than once does not give the
             // reward several times per click.
