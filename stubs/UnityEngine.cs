@@ -18,7 +18,7 @@ namespace UnityEngine
         // The first component of type T on an active object, else null
         public static T FindObjectOfType<T>() where T : class
         {
-            return EngineLoop.objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            return EngineLoop.ActiveComponents().OfType<T>().FirstOrDefault();
         }
     }
 
@@ -221,7 +221,7 @@ namespace UnityEngine
         // Calls Start once on components not yet started, then moves coroutines on
         public static void Frame(float deltaTime)
         {
-            foreach (var component in objects.Where(o => o.activeSelf).SelectMany(o => o.components).Where(c => !c.started).ToList())
+            foreach (var component in ActiveComponents().Where(c => !c.started).ToList())
             {
                 component.started = true;
                 Call(component, "Start");
@@ -254,6 +254,12 @@ namespace UnityEngine
             }
             objects.Clear();
             coroutines.Clear();
+        }
+
+        // The components of the active objects, in the order they were created
+        internal static IEnumerable<Component> ActiveComponents()
+        {
+            return objects.Where(o => o.activeSelf).SelectMany(o => o.components);
         }
 
         // Finds the message on the component's class or a base class, private ones too
