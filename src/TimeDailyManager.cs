@@ -80,7 +80,7 @@ namespace DailyReward
         private void Start()
         {
             Screen.SetupRewards(System.DateTime.Now);
-            if (!transitions.isDailyReady(System.DateTime.Now.Ticks, transitions.ResetTimerAsset))
+            if (!IsReadyNow())
             {
                 StartChecking();
             }
@@ -101,6 +101,11 @@ namespace DailyReward
             StartChecking();
         }
 
+        private bool IsReadyNow()
+        {
+            return transitions.isDailyReady(System.DateTime.Now.Ticks, transitions.ResetTimerAsset);
+        }
+
         private void StartChecking()
         {
             transitions.EndCheckingForRoulette();
@@ -114,7 +119,7 @@ namespace DailyReward
             {
                 yield return new WaitForSeconds(1f);
             }
-            while (!transitions.isDailyReady(System.DateTime.Now.Ticks, transitions.ResetTimerAsset));
+            while (!IsReadyNow());
 
             transitions.checking = null;
             Screen.SetupRewards(System.DateTime.Now);
