@@ -56,9 +56,9 @@ public class DailyRewardTests : IDisposable
             : (d.normalTextMiniWindow.gameObject.activeSelf ? '.' : 'x')));
     }
 
-    static bool NoInternetOpen(Scene scene)
+    static GameObject NoInternetWindow(Scene scene)
     {
-        return ((GameObject)Scene.Get(scene.daily.gameSettingsMenu, "noInternetWindow")).activeSelf;
+        return (GameObject)Scene.Get(scene.daily.gameSettingsMenu, "noInternetWindow");
     }
 
     static string Run(params string[] args)
@@ -220,12 +220,12 @@ public class DailyRewardTests : IDisposable
         var scene = Start();
         int coins = player.Coins;
         Click(scene.daily.button);
-        Assert.True(NoInternetOpen(scene));
+        Assert.True(NoInternetWindow(scene).activeSelf);
 
-        ((GameObject)Scene.Get(scene.daily.gameSettingsMenu, "noInternetWindow")).SetActive(false);
+        NoInternetWindow(scene).SetActive(false);
         player.CustomMenu = 4;
         Click(scene.daily.doubleButton);
-        Assert.True(NoInternetOpen(scene));
+        Assert.True(NoInternetWindow(scene).activeSelf);
         Assert.Equal(coins, player.Coins);
 
         Click(scene.daily.button);
