@@ -253,7 +253,7 @@ namespace DailyReward
             doubleButton.onClick.RemoveAllListeners();
             doubleButton.onClick.AddListener(() =>
             {
-                GetDoubleGiftForVideo();
+                GetDoubleGiftForVideo(giftId);
             });
             // A skin has no doubled version, so the double button is hidden for it.
             if (gifts[giftId].GetDailyRewardType() == DailyRewardType.Skin)
@@ -401,15 +401,15 @@ namespace DailyReward
         }
 
 
-        private void CallbackDouble()
+        private void CallbackDouble(int giftId)
         {
-            // The doubled reward is taken from data.nextGiftID at the moment the ad finishes.
-            DoubleGift(data.nextGiftID);
+            // The doubled reward is the day that ActivateButton set up and shows.
+            DoubleGift(giftId);
         }
 
 
         // This function calls the gift after showing the ad
-        private void GetDoubleGiftForVideo()
+        private void GetDoubleGiftForVideo(int giftId)
         {
             // The doubled reward is ad-based, so it always checks the connection, whatever the
             // CustomMenu value.
@@ -419,7 +419,7 @@ namespace DailyReward
                 return;
             }
 
-            System.Action acition = () => { CallbackDouble(); }; ;
+            System.Action acition = () => { CallbackDouble(giftId); }; ;
             AdsModel.Instance?.ShowVideoForReward(acition);
         }
 

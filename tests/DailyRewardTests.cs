@@ -199,6 +199,14 @@ public class DailyRewardTests : IDisposable
         Assert.Equal(souls + 20, player.Souls);
         Assert.Equal("xxS............", Look(scene));
         Assert.Contains("Analytics: daily reward incremented", log.ToString());
+
+        // Without a login the double pays and marks the day that is shown, not nextGiftID
+        PlayerPrefs.DeleteAll();
+        scene = Start(5);
+        coins = player.Coins;
+        Click(scene.daily.doubleButton);
+        Assert.Equal(coins + 200, player.Coins);
+        Assert.Equal("xS.............", Look(scene));
     }
 
     [Fact]
