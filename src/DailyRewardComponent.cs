@@ -171,9 +171,9 @@ namespace DailyReward
                 // the previous day title without
                 // adding 1 to it.
                 int ID = data.nextGiftID;
-                // Only IDs from 2 up to gifts.Count - 2 show the previous day. Any other ID,
-                // including 1 and the last index, falls back to day 0.
-                if (ID < gifts.Count-1 &&  ID > 1)
+                // IDs from 2 up to the last index show the previous day. IDs 0 and 1 fall back
+                // to day 0.
+                if (ID < gifts.Count &&  ID > 1)
                 {
                     customizer.CustomizeSelectedClaimedDay(data.nextGiftID - 1, gifts[ID - 1].icon, gifts[ID - 1].GetDailyRewardType());
                 }
