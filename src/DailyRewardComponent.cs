@@ -330,10 +330,14 @@ namespace DailyReward
                 nextId = 0;
             }
 
-            customizer.CustomizeNormalClaimedDay(id, gift.icon, gift.GetDailyRewardType());
-            customizer.CustimizeSelectedDay(nextId, gifts[nextId].icon, gifts[nextId].GetAmount(), gifts[nextId].GetDailyRewardType());
+            // The extra reward passes false: it leaves the days' look and the claimed day as they are.
+            if (useCustomizer)
+            {
+                customizer.CustomizeNormalClaimedDay(id, gift.icon, gift.GetDailyRewardType());
+                customizer.CustimizeSelectedDay(nextId, gifts[nextId].icon, gifts[nextId].GetAmount(), gifts[nextId].GetDailyRewardType());
 
-            Click();
+                Click();
+            }
 
             DisableButton();
 

@@ -197,7 +197,7 @@ public class DailyRewardTests : IDisposable
 
         Click(scene.daily.adsButton);
         Assert.Equal(souls + 20, player.Souls);
-        Assert.Equal("xxS............", Look(scene));
+        Assert.Equal("xS.............", Look(scene));
         Assert.Contains("Analytics: daily reward incremented", log.ToString());
 
         // Without a login the double pays and marks the day that is shown, not nextGiftID
