@@ -330,7 +330,7 @@ namespace DailyReward
                 nextId = 0;
             }
 
-            // The extra reward passes false: it leaves the days' look and the claimed day as they are.
+            // The extra reward passes false: it leaves the days' look and the day count as they are.
             if (useCustomizer)
             {
                 customizer.CustomizeNormalClaimedDay(id, gift.icon, gift.GetDailyRewardType());
