@@ -399,9 +399,8 @@ namespace DailyReward
         // This function calls the gift after showing the ad
         private void GetNextGiftForVidio()
         {
-            System.Action acition = () => { CallbackNext(); }; ;
             // If no AdsModel instance exists, no ad is shown and the callback never runs.
-            AdsModel.Instance?.ShowVideoForReward(acition);
+            AdsModel.Instance?.ShowVideoForReward(CallbackNext);
         }
 
 
@@ -423,8 +422,7 @@ namespace DailyReward
                 return;
             }
 
-            System.Action acition = () => { CallbackDouble(giftId); }; ;
-            AdsModel.Instance?.ShowVideoForReward(acition);
+            AdsModel.Instance?.ShowVideoForReward(() => CallbackDouble(giftId));
         }
 
         // This function gets the reward of double 
